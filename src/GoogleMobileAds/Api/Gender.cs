@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api {
+  /// Gender targeting options.
+  public enum Gender {
+    /// Unknown.
+    Unknown,
+
+    /// Male.
+    Male,
+
+    /// Female.
+    Female,
+  }
+}
