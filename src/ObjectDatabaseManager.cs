@@ -146,8 +146,9 @@ public class ObjectDatabaseManager
             databaseStatics.deleteDatabase();
         }
 
-        // This reads the dynamic database version despite the variable name; only the dynamic
-        // database is created or upgraded here.
+        // This reads the dynamic database version despite the variable name; the dynamic database
+        // is created or upgraded first, then the static one is built from the CSVs when missing or
+        // older.
         var currStaticDbVersion = GetDynamicDbVersion();
         var newestDbVersion = ObjectDatabaseDynamics.DATABASE_VERSION;
 
@@ -160,6 +161,10 @@ public class ObjectDatabaseManager
         else if (currStaticDbVersion < newestDbVersion)
         {
             databaseDyn.upgradeFromToVersions(currStaticDbVersion, newestDbVersion);
+        }
+        if (GetStaticDbVersion() < ObjectDatabaseStatics.DATABASE_VERSION)
+        {
+            databaseStatics.createDatabaseAndTablesFromCSV();
         }
 
         // Set even when neither branch ran, since an up-to-date database needs no work.

@@ -230,7 +230,7 @@ public class ObjectDynamicOwnedIAPsDAO
         }
 
         // The debug switch turns on ad removal even with no stored purchase.
-        if (searchedFeatureType == ObjectIapUnlockableFeatureType.FEATURE_REMOVE_ADS && ObjectConfigDebug.is_FORCE_REMOVE_ADS())
+        if (searchedFeatureType == ObjectIapUnlockableFeatureType.REMOVE_ADS && ObjectConfigDebug.is_FORCE_REMOVE_ADS())
         {
             return true;
         }

@@ -9,7 +9,7 @@ public class ObjectIapPurchasableItemType
     public readonly int googleNumericCode;
 
     public static readonly ObjectIapPurchasableItemType object_remove_ads_v1 = new ObjectIapPurchasableItemType("object_remove_ads_v1", 28281, "com.vallatia.findobject.removeads",
-        new[]{ObjectIapUnlockableFeatureType.NO_ADS});
+        new[]{ObjectIapUnlockableFeatureType.REMOVE_ADS});
 
     public static readonly ObjectIapPurchasableItemType object_show_all_elements_v1 = new ObjectIapPurchasableItemType("object_show_all_elements_v1", 0, "com.vallatia.findobject.showallelements",
         new[]{ObjectIapUnlockableFeatureType.SHOW_ALL_ELEMENTS});
