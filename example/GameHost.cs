@@ -24,15 +24,18 @@ public static class GameHost
         throw new DirectoryNotFoundException("src/Resources not found above " + AppDomain.CurrentDomain.BaseDirectory);
     }
 
-    /// <summary>Begins the engine afresh on a save folder and opens screenSplash, as the app's launch does.</summary>
-    public static void Launch(string saveFolder, SystemLanguage deviceLanguage, int seed)
+    /// <summary>
+    /// Opens screenSplash on a save folder, as the app's launch does. The engine is begun afresh with
+    /// Engine.Reset before this.
+    /// </summary>
+    public static void Launch(string saveFolder, SystemLanguage deviceLanguage)
     {
-        Engine.Reset(seed);
         Directory.CreateDirectory(saveFolder);
         Application.dataPath = FindGameFolder();
         Application.persistentDataPath = saveFolder;
         Application.systemLanguage = deviceLanguage;
         Android.filesDir = Path.Combine(saveFolder, "files");
+        Directory.CreateDirectory(Android.filesDir);
         Screen.SetResolution(1080, 1920, true);
         Screen.dpi = 420;
         SceneManager.RegisterScene("screenSplash", BuildSplash);

@@ -20,11 +20,13 @@ public static class Program
         {
             language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), arg.Substring(18));
         }
-        GameHost.Launch(save, language, Environment.TickCount);
+        Engine.Reset(Environment.TickCount);
         if (args.Contains("--device-rotation-off")) Android.accelerometerRotation = 0;
+        Directory.CreateDirectory(save);
         using (var log = new StreamWriter(Path.Combine(save, "game.log"), true) { AutoFlush = true })
         {
             Debug.logWriter = log;
+            GameHost.Launch(save, language);
             var shell = new Shell();
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)

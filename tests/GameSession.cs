@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Begins the engine afresh and runs the game the way the start does, on a fresh save folder (or a
+/// given one, for a restart), driven by the start's own typed commands.
+/// </summary>
+public sealed class GameSession
+{
+    public readonly string SaveFolder;
+    public readonly Shell Shell = new Shell();
+
+    private GameSession(string saveFolder)
+    {
+        SaveFolder = saveFolder;
+    }
+
+    public static string NewFolder() => Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    /// <summary>Clears the engine and the game's own statics; before is run before the game launches.</summary>
+    public static void BeginEngine(Action before = null)
+    {
+        Engine.Reset(1);
+        gameManagerScript.objectGame = null;
+        foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+        {
+            typeof(ObjectPurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+        before?.Invoke();
+    }
+
+    /// <summary>Launches to the main menu.</summary>
+    public static GameSession Start(string saveFolder = null, SystemLanguage deviceLanguage = SystemLanguage.English, Action before = null)
+    {
+        BeginEngine(before);
+        var session = new GameSession(saveFolder ?? NewFolder());
+        GameHost.Launch(session.SaveFolder, deviceLanguage);
+        session.Do("wait 0.5");
+        Assert.Equal("screenMenu", Scene);
+        return session;
+    }
+
+    /// <summary>A bare game object with gameManagerScript on a folder, as the databases' tests need.</summary>
+    public static gameManagerScript Bare(string saveFolder)
+    {
+        BeginEngine();
+        Directory.CreateDirectory(saveFolder);
+        Application.dataPath = GameHost.FindGameFolder();
+        Application.persistentDataPath = saveFolder;
+        return new GameObject("GameManager").AddComponent<gameManagerScript>();
+    }
+
+    public static gameManagerScript Game => gameManagerScript.objectGame;
+    public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    /// <summary>Runs the commands, one a line, and returns what the last one printed.</summary>
+    public string Do(string commands)
+    {
+        string output = string.Empty;
+        foreach (string line in commands.Split('\n')) output = Shell.Run(line);
+        Assert.DoesNotContain("ERROR", output);
+        return output;
+    }
+
+    public string Screen() => Do("screen");
+}
