@@ -159,14 +159,13 @@ public class Shell
             if (label == null || !label.enabled || string.IsNullOrEmpty(label.text)) continue;
             text.AppendLine("  text " + label.name + ": \"" + label.text + "\"" + (label.color.ToString() == "white" ? "" : " (" + label.color + ")"));
         }
-        IEnumerable<string> Names<T>() where T : Behaviour =>
-            Engine.Objects.Where(o => o.activeInHierarchy && !InDialogOrToast(o)).Select(o => o.GetComponent<T>()).Where(c => c != null && c.enabled).Select(c => c.name);
-        text.AppendLine("  buttons: " + string.Join(", ", Controls().Where(c => c is Button && !InDialogOrToast(c.gameObject)).Select(c => c.name)));
+        text.AppendLine("  buttons: " + string.Join(", ", Controls().Where(c => c is Button && !InDialogOrToast(c.gameObject)).Select(c => c.name + Art(c.gameObject))));
         foreach (Toggle toggle in Controls().OfType<Toggle>())
         {
             text.AppendLine("  toggle " + toggle.name + (toggle.GetComponentInChildren<Text>() is Text l ? " \"" + l.text + "\"" : "") + ": " + (toggle.isOn ? "on" : "off"));
         }
-        text.AppendLine("  images: " + string.Join(", ", Names<Image>().Where(n => !Controls().Any(c => c.name == n))));
+        text.AppendLine("  images: " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy && !InDialogOrToast(o) && o.GetComponent<Selectable>() == null)
+            .Where(o => o.GetComponent<Image>() is Image image && image.enabled).Select(o => o.name + Art(o))));
         if (dialog != null && dialog.activeInHierarchy)
         {
             ObjectMessageManager messages = gameManagerScript.objectGame.messageManager;
@@ -196,6 +195,8 @@ public class Shell
         }
         return text.Append(Errors()).ToString();
     }
+
+    private static string Art(GameObject go) => go.GetComponent<Image>()?.sprite is Sprite sprite ? " [" + sprite.name + "]" : "";
 
     private static string ElementName(int elementId)
     {
