@@ -190,13 +190,18 @@ public class Shell
                 if (at.x < 0 || at.y < 0 || at.x > Screen.width || at.y > Screen.height) continue;
                 SpriteRenderer sprite = element.transform.GetChild(0).GetComponent<SpriteRenderer>();
                 text.AppendLine("  object " + (int)at.x + " " + (int)at.y + " " + ElementName(element.GetElementId()) + " (" + sprite.sprite.name + ")" +
-                    (element.isFalling() ? " falling" : "") + (sprite.sortingLayerName == "shakedLayer" ? " shaking" : ""));
+                    (element.isFalling() ? " falling" : "") + (sprite.sortingLayerName != "Default" ? " layer:" + sprite.sortingLayerName : "") +
+                    string.Concat(sprite.GetComponent<Animator>().triggers.Select(t => " " + t.Key)));
             }
         }
         return text.Append(Errors()).ToString();
     }
 
-    private static string Art(GameObject go) => go.GetComponent<Image>()?.sprite is Sprite sprite ? " [" + sprite.name + "]" : "";
+    private static string Art(GameObject go)
+    {
+        Image image = go.GetComponent<Image>();
+        return (image?.sprite is Sprite sprite ? " [" + sprite.name + "]" : "") + (image != null && image.fillAmount < 1 ? " filled " + image.fillAmount.ToString("0.##") : "");
+    }
 
     private static string ElementName(int elementId)
     {

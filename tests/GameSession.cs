@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -68,4 +71,27 @@ public sealed class GameSession
     }
 
     public string Screen() => Do("screen");
+
+    public class BoardObject
+    {
+        public int X, Y;
+        public string Name, Flags;
+    }
+
+    /// <summary>The board objects that `screen` lists, with their pixel positions.</summary>
+    public static List<BoardObject> Objects(string screen) =>
+        Regex.Matches(screen, @"object (\d+) (\d+) (.+?) \(\S+\)(.*)").Cast<Match>()
+            .Select(m => new BoardObject { X = int.Parse(m.Groups[1].Value), Y = int.Parse(m.Groups[2].Value), Name = m.Groups[3].Value, Flags = m.Groups[4].Value }).ToList();
+
+    public static string Text(string screen, string name) => Regex.Match(screen, "text " + name + ": \"([^\"]*)\"").Groups[1].Value;
+
+    /// <summary>Taps the still object of that name farthest from the bonus object, so the bonus never takes the tap.</summary>
+    public string TapObject(string name)
+    {
+        List<BoardObject> objects = Objects(Screen());
+        BoardObject bonus = objects.FirstOrDefault(o => o.Name == "bonus");
+        BoardObject target = objects.Where(o => o.Name == name && !o.Flags.Contains("falling"))
+            .OrderByDescending(o => bonus == null ? 0 : Math.Abs(o.X - bonus.X) + Math.Abs(o.Y - bonus.Y)).First();
+        return Do("tap " + target.X + " " + target.Y + "\nscreen");
+    }
 }
