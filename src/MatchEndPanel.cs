@@ -40,6 +40,7 @@ public class MatchEndPanel : MonoBehaviour
         StartEarnedStarsAnimation();
         AnimateEarnedStarsIfNeeded();
         giveRewardIfNeeded();
+        ShowBannerIfNeeded();
     }
 
     public void playmatchEndAnimationSound()

@@ -901,7 +901,7 @@ public class matchSceneManagerScript : MonoBehaviour {
     /// </summary>
     public void checkMatchFinish()
     {
-        if (objectGame.currentMatch.foundIconsList.Count >= worldElements.Count)
+        if (objectGame.currentMatch.foundIconsList.Count >= objectGame.currentMatch.boardRawData.worldElements.Count)
         {
             SaveClearAndAnimateMatchEnd();
             return;

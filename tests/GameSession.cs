@@ -30,6 +30,8 @@ public sealed class GameSession
     {
         Engine.Reset(1);
         gameManagerScript.objectGame = null;
+        // The bonus object's place comes from this generator; a fixed seed keeps every run alike.
+        typeof(ObjectUtil).GetField("rand", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(1));
         foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
         {
             typeof(ObjectPurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -67,6 +69,7 @@ public sealed class GameSession
         string output = string.Empty;
         foreach (string line in commands.Split('\n')) output = Shell.Run(line);
         Assert.DoesNotContain("ERROR", output);
+        Assert.DoesNotContain("No active control", output);
         return output;
     }
 
@@ -85,13 +88,45 @@ public sealed class GameSession
 
     public static string Text(string screen, string name) => Regex.Match(screen, "text " + name + ": \"([^\"]*)\"").Groups[1].Value;
 
-    /// <summary>Taps the still object of that name farthest from the bonus object, so the bonus never takes the tap.</summary>
+    /// <summary>Opens a board from the menu or board select, closes a dialog it opens with, and finds every object.</summary>
+    public string Finish(string difficultyButton, int board, bool findBonus = false)
+    {
+        if (Scene == "screenMatch") Do("wait 3\nclick endOkBtn\nwait 1.5");
+        if (Scene == "screenMenu") Do("click " + difficultyButton);
+        string screen = Do("click " + board + "\nwait 1.5\nscreen");
+        if (screen.Contains("dialogOkBtn")) screen = Do("click dialogOkBtn\nwait 0.2\nscreen");
+        if (findBonus)
+        {
+            BoardObject bonus = Objects(screen).Single(o => o.Name == "bonus");
+            Do("tap " + bonus.X + " " + bonus.Y);
+        }
+        while (!Game.currentMatch.isAnimatingMatchEnd) screen = TapTarget();
+        return screen;
+    }
+
+    /// <summary>Taps an object of the element the match is asking for.</summary>
+    public string TapTarget()
+    {
+        ObjectCurrentMatch match = Game.currentMatch;
+        int elementId = match.boardRawData.targetElementsList[match.foundIconsList.Count];
+        return TapObject(Game.databaseManager.GetElementData(elementId).getElementStringsByLang(Game.selectedLangType).wordOne);
+    }
+
+    /// <summary>
+    /// Taps the still object of that name farthest from the bonus object, on its side away from the
+    /// bonus, so the bonus never takes the tap.
+    /// </summary>
     public string TapObject(string name)
     {
         List<BoardObject> objects = Objects(Screen());
         BoardObject bonus = objects.FirstOrDefault(o => o.Name == "bonus");
         BoardObject target = objects.Where(o => o.Name == name && !o.Flags.Contains("falling"))
             .OrderByDescending(o => bonus == null ? 0 : Math.Abs(o.X - bonus.X) + Math.Abs(o.Y - bonus.Y)).First();
+        if (bonus != null && Math.Abs(target.X - bonus.X) < 100 && Math.Abs(target.Y - bonus.Y) < 100)
+        {
+            target.X += Math.Sign(target.X - bonus.X) * 35;
+            target.Y += Math.Sign(target.Y - bonus.Y) * 35;
+        }
         return Do("tap " + target.X + " " + target.Y + "\nscreen");
     }
 }
