@@ -171,6 +171,8 @@ public static class GameHost
         messages.oneBtn = DialogButton("dialogOkBtn", messages.dialog.transform);
         messages.positiveBtn = DialogButton("dialogYesBtn", messages.dialog.transform);
         messages.negativeBtn = DialogButton("dialogNoBtn", messages.dialog.transform);
+        // The dialog is laid out with two buttons in the scene; the single one shows when asked for.
+        messages.oneBtn.gameObject.SetActive(false);
 
         ObjectTextureManager textures = root.AddComponent<ObjectTextureManager>();
         string[] versions = File.ReadAllLines(Path.Combine(Application.dataPath, "Resources/Configs/base_element_availability.txt"));

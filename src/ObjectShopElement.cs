@@ -111,6 +111,7 @@ public class ObjectShopElement : MonoBehaviour {
 	private void ClickNoBuyBtnDialog(){
 		objectGame.soundManager.playButtonSound();
 		objectGame.messageManager.CloseDialog();
+		isBuying = false;
 		
 	}
 	

@@ -162,7 +162,6 @@ public class shopScreenManager : MonoBehaviour {
 		// LastElementNum holds the 1-based number of the first item on the new page. Example: 9
 		// cells, page 1, next gives 1*9+1+9=19.
 		LastElementNum = (GetActualPageNum () * GridCellNum) + 1 + altValue;
-		objectGame.prefsManager.setSelectionBoardNumber (objectGame.selectedDiffType, objectGame.selectedLangType, LastElementNum);
 		UpdateElements ();
 		
 	}
