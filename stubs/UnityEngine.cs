@@ -342,7 +342,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds the objects of a recipe; their Awake runs once all of them are built.</summary>
-        public static GameObject Build(Func<GameObject> recipe, bool asAsset)
+        internal static GameObject Build(Func<GameObject> recipe, bool asAsset)
         {
             GameObject built = null;
             BuildAll(() => built = recipe(), asAsset);
@@ -899,7 +899,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads file: URLs at once; any other URL fails with an error and no bytes.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public bool isDone => true;
         public string error { get; private set; }
@@ -917,9 +917,6 @@ namespace UnityEngine
             }
         }
 
-        public void Dispose()
-        {
-        }
     }
 
     public enum KeyCode
@@ -976,12 +973,6 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => keysDown.Add(key);
         public static void Scroll(float delta) => scroll = delta;
-        public static void SetTouches(params Touch[] current)
-        {
-            touches.Clear();
-            touches.AddRange(current);
-        }
-
         internal static void Reset()
         {
             buttonHeld = false;
