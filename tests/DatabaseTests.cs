@@ -87,4 +87,17 @@ public class DatabaseTests
         Assert.Equal(1, game.databaseManager.GetDynBoardHeaderBySeqNum(2, ObjectDifficultyType.VERYEASY, ObjectLanguageType.EN).currentMatchSecondsPlayed);
         Assert.Equal(ObjectConfigConstants.ELEMENTS_VERSION_NUMBER, game.prefsManager.getElementsVersionNumber());
     }
+
+    [Fact]
+    public void ALockedElementIsReplacedAndItsTargetKeepsAMatchingObject()
+    {
+        gameManagerScript game = GameSession.Bare(GameSession.NewFolder());
+        game.databaseManager.OpenDatabasesAndInitializeIfNeeded();
+        game.elementManager.loadElementAvailabilityList();
+
+        ObjectStaticBoardRawData board = game.databaseManager.GetBoardData(7, ObjectDifficultyType.VERYEASY);
+        Assert.DoesNotContain(8, board.targetElementsList);
+        Assert.DoesNotContain(board.worldElements, e => e.elementId == 8);
+        Assert.Equal(board.targetElementsList[0], board.worldElements[0].elementId);
+    }
 }

@@ -73,6 +73,8 @@ public class MatchTests
     [Fact]
     public void TheClockCountsWholeSecondsAndStopsWhileADialogIsOpen()
     {
+        Assert.Equal("1:02:03", ObjectUtil.formatTime(3723));
+        Assert.Equal("59:59", ObjectUtil.formatTime(3599));
         GameSession session = GameSession.Start();
         string screen = session.Do("click easyBtn\nclick 1\nwait 3\nscreen");
         Assert.Equal("00:00", GameSession.Text(screen, "clock"));
