@@ -389,11 +389,13 @@ namespace UnityEngine
             Call(behaviour, "Awake");
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        /// <summary>The named method with that many parameters, private or inherited, as Unity's messages find it.</summary>
+        internal static MethodInfo FindMethod(Type type, string name, int parameterCount = 0)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                MethodInfo method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                MethodInfo method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount);
                 if (method != null) return method;
             }
             return null;
@@ -401,12 +403,7 @@ namespace UnityEngine
 
         private static void Call(MonoBehaviour behaviour, string name, params object[] args)
         {
-            MethodInfo method = null;
-            for (Type t = behaviour.GetType(); method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
-            }
+            MethodInfo method = FindMethod(behaviour.GetType(), name, args.Length);
             try
             {
                 method?.Invoke(behaviour, args);
