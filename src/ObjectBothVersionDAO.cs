@@ -56,7 +56,7 @@ public class ObjectBothVersionDAO
 
     /// <summary>
     /// Returns the stored version, or -1 when the table has no row or any error occurs, so callers
-    /// cannot tell an empty table from a failure.
+    /// cannot tell an empty table from a failure; a busy or locked database is thrown instead.
     /// </summary>
     public int getCurrentVersion()
     {
@@ -82,6 +82,7 @@ public class ObjectBothVersionDAO
         catch (SqliteException e)
         {
             Debug.Log(GetType().Name + "SQL_CURR_VER - DB Table: " + tableType.tableName + " Error: " + e);
+            if (e.ErrorCode == SQLiteErrorCode.Busy || e.ErrorCode == SQLiteErrorCode.Locked) throw;
             return -1;
         }
         catch (Exception e)

@@ -65,7 +65,15 @@ public class ObjectDatabaseDynamics
         }
         string connString = ObjectDatabaseConfig.getDatabasePath(DATABASE_DYNAMICS_NAME);
         IDbConnection conn = new SqliteConnection(connString);
-        conn.Open();
+        try
+        {
+            conn.Open();
+        }
+        catch
+        {
+            conn.Dispose();
+            throw;
+        }
         this.lastConnection = conn;
         return conn;
     }
@@ -181,8 +189,9 @@ public class ObjectDatabaseDynamics
         catch (Exception e_create)
         {
             Debug.Log(GetType().Name + "DB_DYNAMICS_UPGRADE_TO_V2_EXCEPT - Database Dynamics - Failed to create the table, aborting - " + e_create);
-            // If the upgrade fails, the player database is deleted.
+            // If the upgrade fails, the player database is deleted and created afresh.
             ObjectDatabaseConfig.deleteDatabase(DATABASE_DYNAMICS_NAME);
+            createDatabaseAndTables();
         }
         finally
         {

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Purchasing;
+using Mono.Data.Sqlite;
 
 /// <summary>
 /// Facade over the static database (boards, element names, version) and the dynamic database
@@ -123,7 +124,7 @@ public class ObjectDatabaseManager
         {
             return databaseDyn.dbVersionDAO.getCurrentVersion();
         }
-        catch (Exception)
+        catch (Exception e) when (!(e is SqliteException))
         {
             return -1;
         }
@@ -153,7 +154,7 @@ public class ObjectDatabaseManager
         var newestDbVersion = ObjectDatabaseDynamics.DATABASE_VERSION;
 
         // Negative means no readable dynamic database, so it is built from scratch; an equal or
-        // newer version is left untouched.
+        // newer version is left untouched, and a busy or locked one throws before either.
         if (currStaticDbVersion < 0)
         {
             databaseDyn.createDatabaseAndTables();

@@ -30,13 +30,14 @@ public class ObjectDatabaseStatics
     }
 
     /// <summary>
-    /// Returns -1 when the file is missing and 0 on a bad line or an error. The version is read
-    /// from the first non-empty line only, because the loop is an if and reads at most two lines.
+    /// Returns -1 when the file is missing and 0 on a bad line or an error. Every non-empty line is
+    /// read and the last one gives the version.
     /// </summary>
     public int getExpectedStaticDbVersion()
     {
         int expectedVersion = 0;
         int numLine = 0;
+        StreamReader reader = null;
         try
         {
             // This is a relative file path, so File.Exists depends on the process working
@@ -47,10 +48,10 @@ public class ObjectDatabaseStatics
             {
                 return -1;
             }
-            StreamReader reader = File.OpenText(versionInfoFilePath);
+            reader = File.OpenText(versionInfoFilePath);
 
             string currLine = reader.ReadLine();
-            if (currLine != null)
+            while (currLine != null)
             {
                 if (currLine.Length > 0)
                 {
@@ -78,6 +79,10 @@ public class ObjectDatabaseStatics
         {
             Debug.Log(GetType().Name + " STATICS_GET_CSV_VERSION_EXCEPTION " + e_get_ver);
             objectGame.ReportError("STATICS_GET_CSV_VERSION_EXCEPTION", e_get_ver);
+        }
+        finally
+        {
+            reader?.Close();
         }
         return expectedVersion;
     }
@@ -185,9 +190,9 @@ public class ObjectDatabaseStatics
                                         + DATABASE_STATICS_NAME + ".db";
             WWW loader = new WWW(filedest); 
             
-            float time_now = Time.time;            
-            // Busy-waits on the loader. The loop exits on error or after 60 seconds, and
-            // loader.bytes is written either way.
+            float time_now = Time.realtimeSinceStartup;
+            // Busy-waits on the loader. The loop exits on error or after 60 seconds of real time,
+            // and loader.bytes is written only when the loader finished without an error.
             while (!loader.isDone)
             {
                 if (loader.error != null && loader.error.Length > 0)
@@ -196,17 +201,28 @@ public class ObjectDatabaseStatics
                     break;
                 }
 
-                if (time_now + 60.0f < Time.time)
+                if (time_now + 60.0f < Time.realtimeSinceStartup)
                 {
                     break;
                 }
             }
-            File.WriteAllBytes(filename, loader.bytes);
+            if (loader.isDone && string.IsNullOrEmpty(loader.error))
+            {
+                File.WriteAllBytes(filename, loader.bytes);
+            }
         }
 
         string com_connectionString = ObjectDatabaseConfig.getDatabasePath(DATABASE_STATICS_NAME);
         IDbConnection lconnection = new SqliteConnection(com_connectionString);
-        lconnection.Open();
+        try
+        {
+            lconnection.Open();
+        }
+        catch
+        {
+            lconnection.Dispose();
+            throw;
+        }
         lastConnection = lconnection;
         return lconnection;
     }

@@ -26,6 +26,7 @@ public class ObjectDynamicPrefsDAO
         IDbCommand statement = conn.CreateCommand();
         statement.CommandText = sqlQry;
         statement.ExecuteNonQuery();
+        statement.Dispose();
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public class ValuePairs {
             enumerator.MoveNext();
             KeyValuePair<string, object> item = enumerator.Current;
             object o = item.Value;
-            string v = o.ToString();
+            string v = System.Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture);
             if (o is string) {
                 // Quotes text and doubles inner quotes, e.g. O'Neil becomes 'O''Neil'.
                 v = "'" + o.ToString().Replace("'", "''") + "'";

@@ -1,6 +1,8 @@
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -44,6 +46,46 @@ public class DatabaseTests
         Assert.Same(ObjectLanguageType.FR, game.prefsManager.getLastSelectedLanguage());
         Assert.False(game.prefsManager.isSettingOn(ObjectSettingType.SHAKE_OBJECT));
         Assert.True(game.prefsManager.isSettingOn(ObjectSettingType.ALWAYS_PLAY_ELEMENT_NAME));
+    }
+
+    [Fact]
+    public void ALockedPlayerDatabaseStopsTheOpenAndKeepsThePlayersData()
+    {
+        string folder = GameSession.NewFolder();
+        gameManagerScript game = GameSession.Bare(folder);
+        game.databaseManager.OpenDatabasesAndInitializeIfNeeded();
+        game.prefsManager.setNewStarCount(42);
+        using (var holder = new SqliteConnection("URI=file:" + Path.Combine(folder, ObjectDatabaseDynamics.DATABASE_DYNAMICS_NAME)))
+        {
+            holder.Open();
+            IDbCommand command = holder.CreateCommand();
+            command.CommandText = "BEGIN EXCLUSIVE";
+            command.ExecuteNonQuery();
+            game = GameSession.Bare(folder);
+            Assert.Throws<SqliteException>(() => game.databaseManager.OpenDatabasesAndInitializeIfNeeded());
+            Assert.False(game.databaseManager.IsInitialized());
+        }
+        game = GameSession.Bare(folder);
+        game.databaseManager.OpenDatabasesAndInitializeIfNeeded();
+        Assert.Equal(42, game.prefsManager.getStarsCount());
+    }
+
+    [Fact]
+    public void AFloatValueIsWrittenWithAPointWhateverTheLocale()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var values = new ValuePairs();
+            values.put("secs", 1.5f);
+            values.put("name", "x");
+            Assert.Equal("1.5 , 'x'", values.getValues());
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     [Fact]
