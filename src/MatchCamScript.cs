@@ -384,14 +384,14 @@ public class MatchCamScript : MonoBehaviour
 
         var speed = 5f; // units per second
         Camera.main.orthographicSize = Mathf.MoveTowards(Camera.main.orthographicSize, animationFinalZoom, speed * Time.deltaTime);
+        // Each step changes how many pixels one world unit covers, so the pan limits follow it.
+        updateWorldPerPixelRatio();
         
-        // MoveTowards reaches the target exactly, so this exact compare does end the animation;
-        // pan limits are recalculated only at that point.
+        // MoveTowards reaches the target exactly, so this exact compare does end the animation.
         if (Camera.main.orthographicSize == animationFinalZoom)
         {
             needToAnimateZoom = false;
             objectGame.messageManager.notifyForFirstTimeInDiffLevelIfApplicable();
-            updateWorldPerPixelRatio();
         }
     }
 

@@ -84,10 +84,7 @@ using UnityEngine;
 			{
 				return;
 			}
-			// The seed is the whole seconds since start, so calls within the same second pick the
-			// same clip.
-			System.Random random = new System.Random((int)Time.time);
-			int index = random.Next(0, sounds.Length);
+			int index = UnityEngine.Random.Range(0, sounds.Length);
 			// An unassigned slot in the inspector array is skipped silently rather than playing
 			// nothing.
 			if (sounds[index] == null)

@@ -133,7 +133,7 @@ public class ObjectTranslationManager
 
         if (lang == ObjectLanguageType.DE)
         {
-            return "Möchten Sie das Spiel ein?";
+            return "Möchten Sie das Spiel bewerten?";
         }
         if (lang == ObjectLanguageType.EN)
         {
@@ -648,7 +648,7 @@ public class ObjectTranslationManager
             return "Comprar Todos";
         }
 
-        return "Shop";
+        return "Buy All";
     }
 
 
@@ -742,7 +742,7 @@ public class ObjectTranslationManager
             return "L'acchat n'a pas pu être effectué, veuillez essayer plus tard.";
         }
 
-        return "Buy";
+        return "Could not complete purchase, please try again later.";
     }
 
 

@@ -250,11 +250,12 @@ public class gameManagerScript : MonoBehaviour
 		{
 			using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.provider.Settings$System");
+				using AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.provider.Settings$System");
+				using AndroidJavaObject resolver = @static.Call<AndroidJavaObject>("getContentResolver", new object[0]);
 				int num = androidJavaClass2.CallStatic<int>("getInt", new object[2]
 				{
-					@static.Call<AndroidJavaObject>("getContentResolver", new object[0]),
+					resolver,
 					"accelerometer_rotation"
 				});
 				return num == 1;

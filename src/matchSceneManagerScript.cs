@@ -584,7 +584,7 @@ public class matchSceneManagerScript : MonoBehaviour {
     /// </summary>
     protected bool hasClickedOnChallengeElement(Vector3 clickedPos)
     {
-        if ((challengeElement == null) || (!challengeElement.gameObject.activeSelf))
+        if ((challengeElement == null) || (!challengeElement.gameObject.activeSelf) || objectGame.currentMatch.hasFoundChallenge)
         {
             return false;
         }

@@ -126,22 +126,22 @@ public class selectboardScreenManager : MonoBehaviour
 		float cellWidthSize = ToastGrid.cellSize.x;
 		float cellHeightSize = ToastGrid.cellSize.y;
 		
-		// Raw counts ignore spacing; the checks below drop one row or column if spacing makes it
-		// overflow. Only one is dropped, even if more don't fit.
+		// Raw counts ignore spacing; the loops below drop rows and columns while spacing makes them
+		// overflow.
 		int gridLines  = (int)(panelNumbersHeight / cellHeightSize);
 		int gridColumns = (int)(panelNumbersWidth / cellWidthSize);
 
 
-		if ((gridLines * (cellHeightSize + ToastGrid.spacing.y) - ToastGrid.spacing.y) > panelNumbersHeight){
+		while ((gridLines * (cellHeightSize + ToastGrid.spacing.y) - ToastGrid.spacing.y) > panelNumbersHeight){
 			gridLines = gridLines - 1;
 		}
 
-		if ((gridColumns * (cellWidthSize + ToastGrid.spacing.x) - ToastGrid.spacing.x) > panelNumbersWidth){
+		while ((gridColumns * (cellWidthSize + ToastGrid.spacing.x) - ToastGrid.spacing.x) > panelNumbersWidth){
 			gridColumns = gridColumns - 1;
 		}
 
 
-		// Can be 0 when the panel is smaller than one cell; GetActualPageNum then divides by zero.
+		// Can be 0 when the panel is smaller than one cell; GetActualPageNum then gives page 0.
 		int newVal = gridLines * gridColumns;
 
 
@@ -152,8 +152,8 @@ public class selectboardScreenManager : MonoBehaviour
 		//Update bard counts if needed
 		GridCellNum = newVal;
 
-		//there are same toasts in the screen
-		if (GridCellNum == Toasts.Count){
+		//there are same toasts in the screen, all of them on the first page
+		if (GridCellNum == Toasts.Count && GetActualPageNum() == 0){
 			return;
 		}
 
@@ -186,6 +186,9 @@ public class selectboardScreenManager : MonoBehaviour
 	{
 		// Page index is 0-based: with 12 cells, boards 1-12 are page 0 and 13 is page 1; 12 % 12
 		// == 0 keeps 12 on page 0.
+		if (GridCellNum == 0) {
+			return 0;
+		}
 		int actualPageNum = LastToastNum/GridCellNum;
 		if ((LastToastNum%GridCellNum)==0){//is last toast?
 			actualPageNum-=1;
@@ -505,14 +508,14 @@ public class selectboardScreenManager : MonoBehaviour
 			return;
 		}
 		
-		// Set even if the board is not on the current page, so the dialog or ad still follows the
-		// win.
-		isPendingShowInterstitialOrRate = true;
-		
 		//new way anim
 		animatedToast = getToastBySeqNum (refBoardSeqNum);
 		
+		// When the board is not on the current page the star is hidden and the dialog or ad still
+		// follows the win; otherwise the end of the star animation brings them.
 		if (animatedToast == null) {
+			bigStar.gameObject.SetActive(false);
+			isPendingShowInterstitialOrRate = true;
 			return;
 		}
 

@@ -58,15 +58,16 @@ public class shopScreenManager : MonoBehaviour {
 		float cellWidth = ElementGrid.cellSize.x;
 		float cellHeight = ElementGrid.cellSize.y;
 		
-		// Whole cells fit first, then one is dropped if spacing pushes the block past the edge.
-		// Example: height 1000, cell 300, spacing 50 gives 3 rows, but 3*350-50=1000 still fits.
+		// Whole cells fit first, then rows and columns are dropped while spacing pushes the block
+		// past the edge. Example: height 1000, cell 300, spacing 50 gives 3 rows, but 3*350-50=1000
+		// still fits.
 		int rows = (int)(gridHeight / cellHeight);
 		int columns = (int)(gridWidth / cellWidth);
 		
-		if (rows * (cellHeight + ElementGrid.spacing.y) - ElementGrid.spacing.y > gridHeight){
+		while (rows * (cellHeight + ElementGrid.spacing.y) - ElementGrid.spacing.y > gridHeight){
 			rows--;
 		}
-		if (columns * (cellWidth + ElementGrid.spacing.x) - ElementGrid.spacing.x > gridWidth) {
+		while (columns * (cellWidth + ElementGrid.spacing.x) - ElementGrid.spacing.x > gridWidth) {
 			columns--;
 		}
 		
@@ -77,8 +78,9 @@ public class shopScreenManager : MonoBehaviour {
 		
 		GridCellNum = rows*columns;
 		
-		// Skips rebuilding when the cell count already matches the number of built elements.
-		if (GridCellNum == elements.Count){
+		// Skips rebuilding when the cell count already matches the number of built elements, all
+		// of them on the first page.
+		if (GridCellNum == elements.Count && GetActualPageNum () == 0){
 			return;
 		}
 		
@@ -168,10 +170,12 @@ public class shopScreenManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Converts a 1-based item number to a 0-based page. Example: 9 cells, item 9 gives page 0 and
-	/// item 10 gives page 1. GridCellNum of zero would divide by zero, so paging must follow the
-	/// grid size update.
+	/// item 10 gives page 1. A GridCellNum of zero, when no whole cell fits, gives page 0.
 	/// </summary>
 	private int  GetActualPageNum(){
+		if (GridCellNum == 0) {
+			return 0;
+		}
 		int betterLastElement = LastElementNum;
 
 		int ActualPageNum = betterLastElement / GridCellNum;

@@ -69,7 +69,8 @@ public class FinishTests
         GameSession.Game.prefsManager.setNewStarCount(17);
         string screen = session.Finish("easyBtn", 2) + session.Do("wait 3\nclick endOkBtn\nscreen");
         Assert.Contains("images: bigStar", screen);
-        screen = session.Do("wait 1.5\nscreen");
+        Assert.DoesNotContain("dialog:", session.Do("wait 0.5\nscreen"));
+        screen = session.Do("wait 1\nscreen");
         Assert.Contains("images: boardStar", screen);
         Assert.Contains("text bestTime: \"00:0", screen);
         Assert.Contains("dialog: \"Visit Store\"", screen);
@@ -85,6 +86,19 @@ public class FinishTests
         session.Do("click dialogNoBtn");
         Assert.Equal(1, GameSession.Game.prefsManager.getRemindMeLaterCount());
         Assert.Empty(Application.openedUrls);
+    }
+
+    [Fact]
+    public void AWinWhoseCellIsNotShownHidesTheStarAndStillBringsTheStoreMessage()
+    {
+        GameSession session = GameSession.Start();
+        session.Do("wait 0.1");
+        GameSession.Game.prefsManager.setNewStarCount(17);
+        session.Finish("easyBtn", 7);
+        string screen = session.Do("wait 3\nresize 1080 500\nclick endOkBtn\nwait 1\nscreen");
+        Assert.DoesNotContain("boardNum", screen);
+        Assert.DoesNotContain("bigStar", screen);
+        Assert.Contains("dialog: \"Visit Store\"", screen);
     }
 
     [Fact]

@@ -24,6 +24,8 @@ public class ShopTests
         screen = session.Do("click nextPageBtn\nscreen");
         Assert.Equal(7, Alphas().Length);
         Assert.Contains("buttons: backBtn, buyAllBtn, prevPageBtn,", screen);
+        Assert.Contains("buttons: backBtn, buyAllBtn, prevPageBtn, nextPageBtn", session.Do("resize 2400 800\nscreen"));
+        session.Do("resize 1080 1920");
         session.Do("click backBtn\nclick easyBtn");
         Assert.Contains("text boardNum: \"1\"", session.Screen());
     }
