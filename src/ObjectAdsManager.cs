@@ -31,6 +31,10 @@ public class ObjectAdsManager : MonoBehaviour
 
 	private InterstitialAd interstitial;
 
+	private InterstitialAd lastShownInterstitial;
+
+	private bool hasFailedToLoadInterstitial;
+
 	private bool bannerVisibility;
 
 	private RewardBasedVideoAd rewardBasedVideo;
@@ -121,6 +125,11 @@ public class ObjectAdsManager : MonoBehaviour
 		pendingLoadNewRewardedVideo = true;
 	}
 
+	private void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+	{
+		hasFailedToLoadInterstitial = true;
+	}
+
 	private void HandleRewardBasedVideoStarted(object sender, EventArgs args)
 	{
 		eventList.Add(ObjectAnalyticsEventType.REWARDED_VIDEO_STARTED);
@@ -128,25 +137,26 @@ public class ObjectAdsManager : MonoBehaviour
 
 	private void loadRewardedVideoIfNeeded()
 	{
-		// The flag clears even when the throttle skips the load.
+		// The flag stays set while the throttle skips the load, so the load starts once it allows.
 		if (pendingLoadNewRewardedVideo)
 		{
-			startLoadingRewardedVideo();
-			pendingLoadNewRewardedVideo = false;
+			pendingLoadNewRewardedVideo = !startLoadingRewardedVideo();
 		}
 	}
 
-	private void startLoadingRewardedVideo()
+	private bool startLoadingRewardedVideo()
 	{
 		// At most one load start per 10 s of scaled game time. A try at 20 s blocks further starts
-		// until 30 s.
+		// until 30 s. Returns whether a load started.
 		if (lastTriedStartLoadVideoTime + 10f <= Time.time)
 		{
 			lastTriedStartLoadVideoTime = Time.time;
 			hasFailedToLoadVideo = false;
 			AdRequest request = new AdRequest.Builder().Build();
 			rewardBasedVideo.LoadAd(request, rewardedUnitId);
+			return true;
 		}
+		return false;
 	}
 
 	public void showRewardedVideoNow()
@@ -205,14 +215,28 @@ public class ObjectAdsManager : MonoBehaviour
 	private void RequestInterstitialIfNeeded()
 	{
 		// Checked every 7.5 s of unscaled time. A new interstitial is built only after the
-		// previous one was shown and cleared.
+		// previous one was shown and cleared, or failed to load and was destroyed.
 		if (lastCheckedRequestInterstitial + 7.5f <= Time.realtimeSinceStartup)
 		{
 			lastCheckedRequestInterstitial = Time.realtimeSinceStartup;
+			if (hasFailedToLoadInterstitial)
+			{
+				hasFailedToLoadInterstitial = false;
+				interstitial.Destroy();
+				interstitial = null;
+			}
 			if (!(interstitial != null))
 			{
+				// The last shown interstitial has closed by now, since the game stays paused while
+				// it is on screen.
+				if (lastShownInterstitial != null)
+				{
+					lastShownInterstitial.Destroy();
+					lastShownInterstitial = null;
+				}
 			    string adId = ObjectConfigKeys.ADMOB_ANDROID_INTERSTITIAL_KEY;
 				interstitial = new InterstitialAd(adId);
+				interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
 				AdRequest request;
 				if (Debug.isDebugBuild)
 				{
@@ -299,6 +323,11 @@ public class ObjectAdsManager : MonoBehaviour
 			{
 				initializeAds();
 			}
+			// Ads initialized while removed have no banner yet.
+			if (bannerView == null)
+			{
+				initializeBanners();
+			}
 			bannerView.Show();
 			bannerVisibility = true;
 		}
@@ -343,7 +372,9 @@ public class ObjectAdsManager : MonoBehaviour
 			{
 				lastShownInterstitialTime = Time.time;
 				interstitial.Show();
-				// Clearing the reference lets RequestInterstitialIfNeeded load a fresh ad.
+				// Clearing the reference lets RequestInterstitialIfNeeded load a fresh ad; the shown
+				// one is kept until then to be destroyed.
+				lastShownInterstitial = interstitial;
 				interstitial = null;
 				eventList.Add(ObjectAnalyticsEventType.SHOW_INTERSTITIAL);
 			}

@@ -1,6 +1,7 @@
 // Stand-in for the mobile ads service (the GoogleMobileAds.Api types the game's copy of the plug-in
-// lacks). No ad is fetched or shown: loads succeed at once, a banner's height comes from its size and
-// Screen.dpi, and showing a rewarded video raises started, rewarded and closed.
+// lacks). No ad is fetched or shown: loads succeed at once (an interstitial's fails while a test sets
+// noFill), a banner's height comes from its size and Screen.dpi, and showing a rewarded video raises
+// started, rewarded and closed.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,7 @@ namespace GoogleMobileAds.Api
         {
             BannerView.all.Clear();
             InterstitialAd.shownCount = 0;
+            InterstitialAd.noFill = false;
             RewardBasedVideoAd.instance = null;
         }
     }
@@ -95,14 +97,23 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public static int shownCount;
+        public static bool noFill;
         private bool loaded;
+
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public InterstitialAd(string adUnitId)
         {
         }
 
-        public void LoadAd(AdRequest request) => loaded = true;
+        public void LoadAd(AdRequest request)
+        {
+            if (noFill) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else loaded = true;
+        }
+
         public bool IsLoaded() => loaded;
+        public void Destroy() => loaded = false;
 
         public void Show()
         {

@@ -59,6 +59,7 @@ public class FinishTests
         Assert.Contains("text starsTotalText: \"Total: 6x\"", screen);
         Assert.DoesNotContain("rewardedVideoBtn", screen);
         Assert.Equal(6, GameSession.Game.starManager.getCountOfStars());
+        Assert.Contains("rewardedVideoBtn", session.Finish("easyBtn", 2) + session.Do("wait 3\nscreen"));
     }
 
     [Fact]
@@ -104,12 +105,13 @@ public class FinishTests
     [Fact]
     public void TheRatingPromptYesOpensTheStoreAndAnInterstitialComesWhenTimeAllows()
     {
-        GameSession session = GameSession.Start();
+        GameSession session = GameSession.Start(before: () => GoogleMobileAds.Api.InterstitialAd.noFill = true);
         for (int board = 1; board <= 3; board++) session.Finish("easyBtn", board);
         session.Do("wait 3\nclick endOkBtn\nwait 1.5\nclick dialogYesBtn");
         Assert.Equal("market://details?id=" + Application.identifier, Application.openedUrls.Single());
         Assert.True(GameSession.Game.prefsManager.isRatingFinished());
 
+        GoogleMobileAds.Api.InterstitialAd.noFill = false;
         session.Do("wait 600");
         session.Finish("easyBtn", 4);
         session.Do("wait 3\nclick endOkBtn\nwait 1.5");
