@@ -90,8 +90,7 @@ public class ObjectAdsManager : MonoBehaviour
 
 	private void RequestRewardBasedVideo()
 	{
-        string text = ObjectConfigKeys.ADMOB_ANDROID_REWARDED_VIDEO;
-		rewardedUnitId = text;
+		rewardedUnitId = ObjectConfigKeys.ADMOB_ANDROID_REWARDED_VIDEO;
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 		// RewardBasedVideoAd.Instance is shared, so handlers are attached only once. Otherwise
 		// each repeated request would add duplicate callbacks.
@@ -192,9 +191,8 @@ public class ObjectAdsManager : MonoBehaviour
         {
             bannerId = ObjectConfigKeys.ADMOB_ANDROID_BANNER_728x90;
         }
-		AdSize bannerAdSize = bannerSizeParam;
-		loadedBannerSize = bannerAdSize;
-		bannerView = new BannerView(bannerId, bannerAdSize, AdPosition.Bottom);
+		loadedBannerSize = bannerSizeParam;
+		bannerView = new BannerView(bannerId, bannerSizeParam, AdPosition.Bottom);
 		AdRequest request;
 		if (Debug.isDebugBuild)
 		{
@@ -225,7 +223,7 @@ public class ObjectAdsManager : MonoBehaviour
 				interstitial.Destroy();
 				interstitial = null;
 			}
-			if (!(interstitial != null))
+			if (interstitial == null)
 			{
 				// The last shown interstitial has closed by now, since the game stays paused while
 				// it is on screen.
@@ -295,11 +293,11 @@ public class ObjectAdsManager : MonoBehaviour
 		// Leaderboard needs a width of at least 728 dp and 12% of the height at least 90 dp, where
 		// dp = px * 160 / dpi. At 320 dpi that means 1456 px wide and 1500 px tall. If Screen.dpi
 		// reports 0, both limits are 0 and Leaderboard is picked.
-		int num = (int)((float)Screen.height * 0.12f);
+		int bannerAreaHeight = (int)(Screen.height * 0.12f);
 		int width = Screen.width;
 		AdSize bannerSizeParam = AdSize.Banner;
 		float currentDevicePPI = Screen.dpi;
-		if ((float)width >= 728f * (currentDevicePPI / 160f) && (float)num >= 90f * (currentDevicePPI / 160f))
+		if (width >= 728f * (currentDevicePPI / 160f) && bannerAreaHeight >= 90f * (currentDevicePPI / 160f))
 		{
 			bannerSizeParam = AdSize.Leaderboard;
 		}
@@ -362,13 +360,13 @@ public class ObjectAdsManager : MonoBehaviour
 		{
 			// Until the player has finished RATING_NUMBER_OF_MATCHES_NEEDED matches, the gap is
 			// 1.4 times longer. For example, 60 s becomes 84 s.
-			float num = ObjectConfigDebug.getTimeBetweenInterstitialsSec();
+			float timeBetweenInterstitials = ObjectConfigDebug.getTimeBetweenInterstitialsSec();
 			int numberOfMatchesFinished = objectGame.prefsManager.getNumberOfMatchesFinished();
 			if (numberOfMatchesFinished < ObjectConfigConstants.RATING_NUMBER_OF_MATCHES_NEEDED)
 			{
-				num *= 1.4f;
+				timeBetweenInterstitials *= 1.4f;
 			}
-			if (lastShownInterstitialTime + num <= Time.time)
+			if (lastShownInterstitialTime + timeBetweenInterstitials <= Time.time)
 			{
 				lastShownInterstitialTime = Time.time;
 				interstitial.Show();
@@ -385,11 +383,11 @@ public class ObjectAdsManager : MonoBehaviour
 	{
 		if (!isAdsRemoved() && isAdsInitialized)
 		{
-			int num = (int)((float)Screen.height * 0.12f);
+			int bannerAreaHeight = (int)(Screen.height * 0.12f);
 			int width = Screen.width;
 			AdSize adSize = AdSize.Banner;
 			float currentDevicePPI = Screen.dpi;
-			if ((float)width >= 728f * (currentDevicePPI / 160f) && (float)num >= 90f * (currentDevicePPI / 160f))
+			if (width >= 728f * (currentDevicePPI / 160f) && bannerAreaHeight >= 90f * (currentDevicePPI / 160f))
 			{
 				adSize = AdSize.Leaderboard;
 			}
@@ -431,9 +429,9 @@ public class ObjectAdsManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (ObjectAnalyticsEventType @event in eventList)
+		foreach (ObjectAnalyticsEventType analyticEvent in eventList)
 		{
-			objectGame.SendEvent(@event);
+			objectGame.SendEvent(analyticEvent);
 		}
 		// Cleared only after every queued event has been sent.
 		eventList.Clear();

@@ -70,14 +70,14 @@ public class ObjectBothVersionDAO
             dbCommand = dbConnection.CreateCommand();
             String sqlQry = "SELECT db_version FROM " + tableType.tableName + " ; ";
             dbCommand.CommandText = sqlQry;
-            int recordCount = -1;
+            int version = -1;
             dataReader = dbCommand.ExecuteReader();
             // Only the first row is read; if several rows exist the rest are ignored.
             if (dataReader.Read())
             {
-                recordCount = dataReader.GetInt32(0);
+                version = dataReader.GetInt32(0);
             }
-            return recordCount;
+            return version;
         }
         catch (SqliteException e)
         {
@@ -213,7 +213,7 @@ class InsertVersion : SqlInsertExecution
 
     public void execInsert(ObjectDatabaseTableType tableType, String[] fields, IDbCommand statement)
     {
-        gameManagerScript gameManagerScript = gameManagerScript.objectGame;
+        gameManagerScript objectGame = gameManagerScript.objectGame;
 
         int dbVersion = int.Parse(fields[0]);
 
@@ -230,7 +230,7 @@ class InsertVersion : SqlInsertExecution
         catch (SqliteException e)
         {
             Debug.Log(GetType().Name + "DB_ERR_POPULATE_STATIC_TABLE - DB: " + tableType.tableName + " Error: " + e);
-            gameManagerScript.ReportError("DB_ERR_POPULATE_STATIC_TABLE", e);
+            objectGame.ReportError("DB_ERR_POPULATE_STATIC_TABLE", e);
         }
     }
 }

@@ -147,21 +147,20 @@ public class ObjectDatabaseManager
             databaseStatics.deleteDatabase();
         }
 
-        // This reads the dynamic database version despite the variable name; the dynamic database
-        // is created or upgraded first, then the static one is built from the CSVs when missing or
-        // older.
-        var currStaticDbVersion = GetDynamicDbVersion();
+        // The dynamic database is created or upgraded first, then the static one is built from the
+        // CSVs when missing or older.
+        var currDynamicDbVersion = GetDynamicDbVersion();
         var newestDbVersion = ObjectDatabaseDynamics.DATABASE_VERSION;
 
         // Negative means no readable dynamic database, so it is built from scratch; an equal or
         // newer version is left untouched, and a busy or locked one throws before either.
-        if (currStaticDbVersion < 0)
+        if (currDynamicDbVersion < 0)
         {
             databaseDyn.createDatabaseAndTables();
         }
-        else if (currStaticDbVersion < newestDbVersion)
+        else if (currDynamicDbVersion < newestDbVersion)
         {
-            databaseDyn.upgradeFromToVersions(currStaticDbVersion, newestDbVersion);
+            databaseDyn.upgradeFromToVersions(currDynamicDbVersion, newestDbVersion);
         }
         if (GetStaticDbVersion() < ObjectDatabaseStatics.DATABASE_VERSION)
         {

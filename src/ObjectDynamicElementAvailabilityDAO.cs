@@ -174,7 +174,7 @@ class InsertElementAvailability : SqlInsertExecution
 
     public void execInsert(ObjectDatabaseTableType tableType, String[] fields, IDbCommand statement)
     {
-        gameManagerScript gameManagerScript = gameManagerScript.objectGame;
+        gameManagerScript objectGame = gameManagerScript.objectGame;
 
         ValuePairs valuePairs = new ValuePairs();
         int element_id = int.Parse(fields[0]);
@@ -202,7 +202,7 @@ class InsertElementAvailability : SqlInsertExecution
         catch (SqliteException e)
         {
             Debug.Log(GetType().Name + "DB_ERR_POPULATE_DYN_TABLE - DB: " + tableType.tableName + " Error: " + e);
-            gameManagerScript.ReportError("DB_ERR_POPULATE_DYN_TABLE", e);
+            objectGame.ReportError("DB_ERR_POPULATE_DYN_TABLE", e);
         }
     }
 }

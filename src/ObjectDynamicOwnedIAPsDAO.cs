@@ -12,9 +12,9 @@ public class ObjectDynamicOwnedIAPsDAO
     private readonly gameManagerScript objectGame;
     private readonly ObjectDatabaseDynamics databaseDynamics;
 
-    public ObjectDynamicOwnedIAPsDAO(gameManagerScript baseActivity, ObjectDatabaseDynamics databaseDynamics)
+    public ObjectDynamicOwnedIAPsDAO(gameManagerScript objectGame, ObjectDatabaseDynamics databaseDynamics)
     {
-        this.objectGame = baseActivity;
+        this.objectGame = objectGame;
         this.databaseDynamics = databaseDynamics;
     }
 

@@ -13,9 +13,9 @@ public class ObjectDynamicPrefsDAO
     private readonly gameManagerScript objectGame;
     private readonly ObjectDatabaseDynamics databaseDynamics;
 
-    public ObjectDynamicPrefsDAO(gameManagerScript baseActivity, ObjectDatabaseDynamics databaseDynamics)
+    public ObjectDynamicPrefsDAO(gameManagerScript objectGame, ObjectDatabaseDynamics databaseDynamics)
     {
-        this.objectGame = baseActivity;
+        this.objectGame = objectGame;
         this.databaseDynamics = databaseDynamics;
     }
 

@@ -94,8 +94,8 @@ public class ObjectPrefsManager
 
 	public void incrementNumberOfMatchesFinished()
 	{
-		int num = getInt(OBJECT_NUMBER_OF_MATCHES_FINISHED, 0);
-		putInt(OBJECT_NUMBER_OF_MATCHES_FINISHED, num + 1);
+		int matchesFinished = getInt(OBJECT_NUMBER_OF_MATCHES_FINISHED, 0);
+		putInt(OBJECT_NUMBER_OF_MATCHES_FINISHED, matchesFinished + 1);
 	}
 
 	/**
@@ -113,8 +113,8 @@ public class ObjectPrefsManager
 		// Increment executions
 		if (lastExecConsidered + (30 * 60 * 1000) <= curTime)
 		{
-			int num = getInt(OBJECT_NUMBER_OF_EXECUTIONS, 0);
-			putInt(OBJECT_NUMBER_OF_EXECUTIONS, num + 1);
+			int executions = getInt(OBJECT_NUMBER_OF_EXECUTIONS, 0);
+			putInt(OBJECT_NUMBER_OF_EXECUTIONS, executions + 1);
 			putLong(OBJECT_LAST_EXECUTION_CONSIDERED, curTime);
 		}
 	}
@@ -163,9 +163,9 @@ public class ObjectPrefsManager
 
 	public void incrementRemindMeLater()
 	{
-		int num = getInt(OBJECT_LAST_COUNT_OF_REMIND_ME_LATER, 0);
-		num = num + 1;
-		putInt(OBJECT_LAST_COUNT_OF_REMIND_ME_LATER, num);
+		int remindMeLaterCount = getInt(OBJECT_LAST_COUNT_OF_REMIND_ME_LATER, 0);
+		remindMeLaterCount = remindMeLaterCount + 1;
+		putInt(OBJECT_LAST_COUNT_OF_REMIND_ME_LATER, remindMeLaterCount);
 	}
 
 	public int getRemindMeLaterCount()
@@ -175,10 +175,10 @@ public class ObjectPrefsManager
 
 	public int getNextInterstitialCount()
 	{
-		int num = getInt(OBJECT_LAST_SHOWN_INTERSTITIAL, 0);
-		num = num + 1;
-		putInt(OBJECT_LAST_SHOWN_INTERSTITIAL, num);
-		return num;
+		int interstitialCount = getInt(OBJECT_LAST_SHOWN_INTERSTITIAL, 0);
+		interstitialCount = interstitialCount + 1;
+		putInt(OBJECT_LAST_SHOWN_INTERSTITIAL, interstitialCount);
+		return interstitialCount;
 	}
 
 	public void toggleSoundEnabled()

@@ -78,7 +78,7 @@ public class gameManagerScript : MonoBehaviour
 		}
 		else if (this != objectGame)
 		{
-            Destroy(base.gameObject);
+            Destroy(gameObject);
 		}
 		elementManager = new ObjectElementManager(this);
 		databaseManager = new ObjectDatabaseManager(this);
@@ -124,35 +124,35 @@ public class gameManagerScript : MonoBehaviour
 
 	public void setCurrentScreen(ObjectScreenType newScreenType)
 	{
-		string empty = string.Empty;
+		string sceneName = string.Empty;
 		switch (newScreenType)
 		{
 		case ObjectScreenType.SPLASH:
-			empty = "screenSplash";
+			sceneName = "screenSplash";
 			break;
 		case ObjectScreenType.MAIN_MENU:
-			empty = "screenMenu";
+			sceneName = "screenMenu";
 			break;
 		case ObjectScreenType.SELECT_BOARD:
-			empty = "screenSelectBoard";
+			sceneName = "screenSelectBoard";
 			break;
 		case ObjectScreenType.MATCH:
-			empty = "screenMatch";
+			sceneName = "screenMatch";
 			break;
 		case ObjectScreenType.SETTINGS:
-			empty = "screenSettings";
+			sceneName = "screenSettings";
 			break;
 		case ObjectScreenType.SHOP:
-			empty = "screenShop";
+			sceneName = "screenShop";
 			break;
 		}
-        SceneManager.LoadScene(empty);
+        SceneManager.LoadScene(sceneName);
 	}
 
 	internal void openNativeStoreToRate()
 	{
 		// Any other store value opens nothing.
-		if (ObjectConfigKeys.CURRENT_ANDROID_STORE == 0)
+		if (ObjectConfigKeys.CURRENT_ANDROID_STORE == AppStoreType.STORE_GOOGLE_PLAY)
 		{
 			Application.OpenURL("market://details?id=" + Application.identifier);
 		}
@@ -248,17 +248,17 @@ public class gameManagerScript : MonoBehaviour
 	{
 		try
 		{
-			using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				using AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.provider.Settings$System");
-				using AndroidJavaObject resolver = @static.Call<AndroidJavaObject>("getContentResolver", new object[0]);
-				int num = androidJavaClass2.CallStatic<int>("getInt", new object[2]
+				using AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass systemSettings = new AndroidJavaClass("android.provider.Settings$System");
+				using AndroidJavaObject resolver = currentActivity.Call<AndroidJavaObject>("getContentResolver", new object[0]);
+				int accelerometerRotation = systemSettings.CallStatic<int>("getInt", new object[2]
 				{
 					resolver,
 					"accelerometer_rotation"
 				});
-				return num == 1;
+				return accelerometerRotation == 1;
 			}
 		}
 		catch (Exception)
@@ -269,14 +269,13 @@ public class gameManagerScript : MonoBehaviour
 
 	public void ToggleAutoRotation()
 	{
-		bool isOn = true;
-		// isOn is always true, so auto-rotation needs both the device setting and the in-game
-		// setting to be on. Otherwise auto-rotation to all four orientations is turned off.
-		bool autorotateToPortrait = DeviceAutoRotationIsOn() && prefsManager.isSettingOn(ObjectSettingType.SCREEN_AUTOROTATE) == isOn;
-		Screen.autorotateToPortrait = autorotateToPortrait;
-		Screen.autorotateToPortraitUpsideDown = autorotateToPortrait;
-		Screen.autorotateToLandscapeLeft = autorotateToPortrait;
-		Screen.autorotateToLandscapeRight = autorotateToPortrait;
+		// Auto-rotation needs both the device setting and the in-game setting to be on. Otherwise
+		// auto-rotation to all four orientations is turned off.
+		bool autorotate = DeviceAutoRotationIsOn() && prefsManager.isSettingOn(ObjectSettingType.SCREEN_AUTOROTATE);
+		Screen.autorotateToPortrait = autorotate;
+		Screen.autorotateToPortraitUpsideDown = autorotate;
+		Screen.autorotateToLandscapeLeft = autorotate;
+		Screen.autorotateToLandscapeRight = autorotate;
 		Screen.orientation = ScreenOrientation.AutoRotation;
 	}
 
