@@ -19,7 +19,7 @@ public class DataBaseManager
     {
         // This path is separate from the persistent-data copy that the statics class opens.
         string conn ="URI=file:" + Application.dataPath + "/config/objectstatics.db"; //Path to database.
-        IDbConnection dbconn = (IDbConnection)new SqliteConnection(conn);
+        IDbConnection dbconn = new SqliteConnection(conn);
         dbconn.Open();
 
         IDbCommand dbcmd = dbconn.CreateCommand();

@@ -19,7 +19,7 @@ internal class InsertStaticBoard : SqlInsertExecution
         string diffTypeId = fields[1];
         string targetElementsVal = fields[2];
         string worldElementsVal = fields[3];
-        string workRotationsVal = fields[4];
+        string worldRotationsVal = fields[4];
         string worldSizesVal = fields[5];
         string worldXposVal = fields[6];
         string worldYposVal = fields[7];
@@ -29,7 +29,7 @@ internal class InsertStaticBoard : SqlInsertExecution
         vp.put(ObjectStaticBoardDefDAO.FIELD_DIFF_TYPE, diffTypeId);
         vp.put(ObjectStaticBoardDefDAO.FIELD_TARGET_ELEM, targetElementsVal);
         vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_ELEMS, worldElementsVal);
-        vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_ROT, workRotationsVal);
+        vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_ROT, worldRotationsVal);
         vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_SIZES, worldSizesVal);
         vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_X_POS, worldXposVal);
         vp.put(ObjectStaticBoardDefDAO.FIELD_WORLD_Y_POS, worldYposVal);

@@ -73,7 +73,7 @@ public class ObjectBoardToast : MonoBehaviour {
 		if (boardWasFinishedVal && !boardHasOngoingMatchVal){
 			TimePanel.SetActive (true);
 
-			TimePanel.GetComponentInChildren<Text>().text = "" + boardBestScoreTimeVal + "";
+			TimePanel.GetComponentInChildren<Text>().text = boardBestScoreTimeVal;
 		}else{
 			TimePanel.SetActive (false);
 		}

@@ -18,7 +18,7 @@ public class ObjectConfigDebug {
 	
 	private static readonly bool DEBUG_LOG_FPS_TO_CONSOLE = false;
 	/// <summary>
-	/// Left at the enum's default value since it has no initializer.
+	/// Left null since it has no initializer.
 	/// </summary>
 	private static readonly ObjectLanguageType DEBUG_FORCE_IOS_LANGUAGE;
 	private static readonly bool DEBUG_FORCE_FAST_SHAKE_ELEMENT = false;

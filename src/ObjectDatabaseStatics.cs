@@ -144,10 +144,6 @@ public class ObjectDatabaseStatics
         {
             return;
         }
-        string filedest = "jar:file://" + Application.dataPath + "!/assets/"
-                                        + DATABASE_STATICS_NAME + ".db";
-        // The loader is created but never used.
-        WWW loader = new WWW(filedest);
         try
         {
             conn.Dispose();

@@ -209,7 +209,7 @@ public class ObjectInterMatchManager
         }
 
         // This local value is only used to time the save for the debug log.
-        float lastSaveTimestamp = Time.time;
+        float saveStartTime = Time.time;
 
         try
         {
@@ -228,7 +228,7 @@ public class ObjectInterMatchManager
 
         if (Debug.isDebugBuild)
         {
-            Debug.Log(GetType().Name + "saveCurrentMatch: Tempo de save: " + (Time.time - lastSaveTimestamp));
+            Debug.Log(GetType().Name + "saveCurrentMatch: Tempo de save: " + (Time.time - saveStartTime));
         }
     }
     

@@ -40,8 +40,8 @@ using UnityEngine;
 
 		private void playSound(AudioClip soundClip)
 		{
-			// The preference is read once and cached, so a later change to the sound setting is
-			// not picked up here.
+			// The preference is cached; setSoundEffectsOn clears isSoundPrefRead, so a change is
+			// read again here.
 			readSoundPrefIfNeeded();
 			if(!isSoundEnabled)
 			{

@@ -107,9 +107,7 @@ public class ObjectStaticBoardDefDAO
             statement.CommandText = queryWordsData;
             IDbDataParameter diffParam = statement.CreateParameter();
             diffParam.ParameterName = "@diffCode";
-            // The value is bound as text because diff_type is a TEXT column. With an integer
-            // diffCode, for example 2, the bound value is "2".
-            diffParam.Value = "" + diffType.diffCode;
+            diffParam.Value = diffType.diffCode;
             statement.Parameters.Add(diffParam);
             
             rs = statement.ExecuteReader();
@@ -157,7 +155,7 @@ public class ObjectStaticBoardDefDAO
             statement.CommandText = queryWordsData;
             IDbDataParameter diffParam = statement.CreateParameter();
             diffParam.ParameterName = "@diffCode";
-            diffParam.Value = "" + diffType.diffCode;
+            diffParam.Value = diffType.diffCode;
             statement.Parameters.Add(diffParam);
             
             rs = statement.ExecuteReader();

@@ -99,11 +99,11 @@ public class ObjectStaticElementDefDAO
             statement.CommandText = queryWordsData;
             IDbDataParameter langParam = statement.CreateParameter();
             langParam.ParameterName = "@langCode";
-            langParam.Value = "" + lang_type.langCode;
+            langParam.Value = lang_type.langCode;
             statement.Parameters.Add(langParam);
             rs = statement.ExecuteReader();
             
-            string wordTestOnly = string.Empty;
+            string elementName = string.Empty;
             while (rs.Read())
             {
                 int loadElemId = rs.GetInt32(0);
@@ -111,9 +111,9 @@ public class ObjectStaticElementDefDAO
                 // duplicate id stops the list from growing, so later elements are dropped.
                 if (returnListWords.Count == loadElemId - 1)
                 {
-                    wordTestOnly = rs.GetString(1);
-                    wordTestOnly = wordTestOnly.Substring(wordTestOnly.IndexOf(" ") +1);
-                    returnListWords.Add(wordTestOnly);
+                    elementName = rs.GetString(1);
+                    elementName = elementName.Substring(elementName.IndexOf(" ") +1);
+                    returnListWords.Add(elementName);
                 }
             }
         }

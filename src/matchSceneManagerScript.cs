@@ -106,7 +106,7 @@ public class matchSceneManagerScript : MonoBehaviour {
         {
             continueFinishedGame();
         }
-        UpdateIUPostisionIfNeeded();
+        UpdateUIPositionIfNeeded();
         RefreshPlayObjectNameButtonState();
 
     }
@@ -116,7 +116,7 @@ public class matchSceneManagerScript : MonoBehaviour {
         langFlag.sprite = objectGame.textureManager.getLangFlagSprite(objectGame.selectedLangType);
     }
 
-    private void UpdateIUPostisionIfNeeded()
+    private void UpdateUIPositionIfNeeded()
     {
 
         //Update banner bkg
@@ -190,7 +190,6 @@ public class matchSceneManagerScript : MonoBehaviour {
 	private void populateElements(){
 		worldElements = new List<GameObject>();
 		
-		int i=0;
 		foreach(ObjectMatchIconRaw icon in objectGame.currentMatch.boardRawData.worldElements)
 		{
             GameObject newElement = Instantiate(elementPrefab,
@@ -202,7 +201,7 @@ public class matchSceneManagerScript : MonoBehaviour {
 			newElement.GetComponent<elementPrefabScript>().SetMatchIconIndex(icon.matchIconIndex);
 			newElement.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = objectGame.textureManager.getRandomElementSprite(icon.elementId);
 			newElement.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = icon.elementFlip;
-			newElement.transform.rotation = Quaternion.Euler(new Vector3(0,0,(float) icon.rotationDegrees));
+			newElement.transform.rotation = Quaternion.Euler(new Vector3(0,0,icon.rotationDegrees));
             
 			newElement.transform.localScale = new Vector3();
 			newElement.GetComponent<elementPrefabScript>().originalScale = icon.scaleFactor;
@@ -222,8 +221,7 @@ public class matchSceneManagerScript : MonoBehaviour {
             worldElements.Add(newElement);
             // Each new object gets a random draw order among those created so far, so overlapping
             // objects stack in no fixed order.
-            newElement.transform.GetChild(0).GetComponent<SpriteRenderer>().GetComponent<SpriteRenderer>().sortingOrder = UnityEngine.Random.Range(0, worldElements.Count);
-            i++;
+            newElement.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = UnityEngine.Random.Range(0, worldElements.Count);
 		}
         
         addChallengeElementIfNeeded();
@@ -260,7 +258,7 @@ public class matchSceneManagerScript : MonoBehaviour {
         challengeElement.GetComponent<elementPrefabScript>().SetMatchIconIndex(challengeMatchIconIndex);
         challengeElement.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = challengeSprite;
         challengeElement.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = (rnd.Next(2) == 0) ? false : true;
-        challengeElement.transform.rotation = Quaternion.Euler(new Vector3(0, 0, (float)rnd.Next(360)));
+        challengeElement.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rnd.Next(360)));
 
         challengeElement.transform.localScale = new Vector3();
         challengeElement.GetComponent<elementPrefabScript>().originalScale = 1;
@@ -271,7 +269,7 @@ public class matchSceneManagerScript : MonoBehaviour {
         
         worldElements.Add(challengeElement);
         animateChallengeTimeFlag(true);
-        challengeElement.transform.GetChild(0).GetComponent<SpriteRenderer>().GetComponent<SpriteRenderer>().sortingOrder = UnityEngine.Random.Range(0, worldElements.Count);
+        challengeElement.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = UnityEngine.Random.Range(0, worldElements.Count);
     }
 
     private void ShowFirstTimeMessage()

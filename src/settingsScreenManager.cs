@@ -40,7 +40,7 @@ public class settingsScreenManager : MonoBehaviour {
 			// Passing false keeps the prefab's local layout so the grid can position it.
 			Setting.transform.SetParent(SettingsGrid.transform, false);
 			
-			Setting.GetComponent<ObjectSetting>().settingType = ObjectSettingType.values[i] as ObjectSettingType;
+			Setting.GetComponent<ObjectSetting>().settingType = ObjectSettingType.values[i];
 			Setting.GetComponent<ObjectSetting>().UpdateSettingInfo();
 			
 			SettingsTexts.Add(Setting.GetComponent<ObjectSetting>().getSettingText());

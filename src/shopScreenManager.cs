@@ -176,11 +176,9 @@ public class shopScreenManager : MonoBehaviour {
 		if (GridCellNum == 0) {
 			return 0;
 		}
-		int betterLastElement = LastElementNum;
+		int ActualPageNum = LastElementNum / GridCellNum;
 
-		int ActualPageNum = betterLastElement / GridCellNum;
-
-		if ((betterLastElement % GridCellNum) == 0) {
+		if ((LastElementNum % GridCellNum) == 0) {
 			ActualPageNum --;	
 
 		}
