@@ -137,7 +137,7 @@ public class ObjectPrefsManager
 
 
 
-	public int GetDaysSinceLastRateTheGame()
+	public int GetHoursSinceLastRateTheGame()
 	{
 		String lastAsked = getString(OBJECT_LAST_ASKED_RATE_GAME, String.Empty);
 		if (lastAsked == String.Empty)

@@ -378,11 +378,11 @@ public class selectboardScreenManager : MonoBehaviour
 		}
 		
 		// The wait grows with declines, up to 3 times the base; it is compared against
-		// GetDaysSinceLastRateTheGame.
+		// GetHoursSinceLastRateTheGame.
 		int timeCountedAfterNo = ObjectConfigConstants.RATING_TIME_HOURS_ON_REMIND_LATER * Mathf.Min (remindMeLaterCount, 3);
-		int daysSinceLastEvent = objectGame.prefsManager.GetDaysSinceLastRateTheGame ();
+		int hoursSinceLastEvent = objectGame.prefsManager.GetHoursSinceLastRateTheGame ();
 		
-		if (daysSinceLastEvent < timeCountedAfterNo) {
+		if (hoursSinceLastEvent < timeCountedAfterNo) {
 			return false;
 		}
 		
